@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DifficultyLevelManager : MonoBehaviour
+{
+	public eDifficultyLevels mv_currentDifficultyLevel;
+}

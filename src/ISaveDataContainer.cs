@@ -1,0 +1,5 @@
+public interface ISaveDataContainer
+{
+	T GetSaveData<T>();
+	void RestoreFromSave<T>(T data);
+}

@@ -7,7 +7,8 @@ using BehaviorDesigner.Samples;
 /// <summary>
 /// The host's part: builds the level that the scripts expect, as the editor's scene would hold
 /// it. Every object starts inactive so that its inspector fields (and the configure call) are set
-/// before Awake, then the objects wake in an order that lets each Awake find what it looks up.
+/// before Awake; then the scene loads and the objects wake in an order that lets each Awake find
+/// what the ones before it set up.
 /// </summary>
 public class Level
 {
@@ -155,10 +156,7 @@ public class Level
 			configure(this);
 		}
 
-		foreach (GameObject obj in wakeOrder)
-		{
-			obj.SetActive(true);
-		}
+		EngineLoop.LoadScene(wakeOrder);
 		// Save IDs as the editor hands them out, in the same order for every build of the level.
 		foreach (GameObject obj in wakeOrder)
 		{

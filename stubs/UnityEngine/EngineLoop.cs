@@ -1,7 +1,9 @@
 // Stand-in for the part of the Unity engine that runs a scene: the player loop and the editor's
 // gizmo pass. These are the host's part, the only members here that the engine's own API
-// lacks: PlayFrame stands for one frame of the player loop, DrawGizmos for one scene-view
-// repaint with one object selected, and UnloadScene for leaving the scene. Engine messages are
+// lacks: LoadScene stands for loading a scene (all its objects are active before any of them
+// wakes, then they wake in the order given), PlayFrame for one frame of the player loop,
+// DrawGizmos for one scene-view repaint with one object selected, and UnloadScene for leaving
+// the scene. Engine messages are
 // found by name, private or not, as the engine finds them.
 using System;
 using System.Collections.Generic;
@@ -11,6 +13,18 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
+		public static void LoadScene(IEnumerable<GameObject> objects)
+		{
+			foreach (GameObject gameObject in objects)
+			{
+				gameObject.mv_active = true;
+			}
+			foreach (GameObject gameObject in objects)
+			{
+				gameObject.AwakeComponents();
+			}
+		}
+
 		public static void PlayFrame(float deltaTime)
 		{
 			Time.deltaTime = deltaTime;

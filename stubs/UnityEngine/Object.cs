@@ -110,7 +110,7 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> s_scene = new List<GameObject>();
 		internal List<Component> mv_components = new List<Component>();
-		bool mv_active;
+		internal bool mv_active;
 
 		public string tag = "Untagged";
 		public Transform transform;

@@ -231,6 +231,7 @@ public class AlarmSystem : MonoBehaviour, ISaveDataContainer {
 	public void ResetAlarmNow()
 	{
 		mv_playerPosition = DEF.RESET_POSITION;
+		mv_deadBodyFound = false;
 		for (int i = 0; i < m_alarmBoxes.Count; i++)
 		{
 			m_alarmBoxes[i].SetAlarmState(false);

@@ -26,6 +26,7 @@ public class InteractiveCage : UsableObject, ISaveDataContainer
 	private float mv_lidRotationDoneTime;
 	private float mv_lidRotationStartTime;
 	private bool mv_lidRotated = false;
+	private float mv_lidRotatedDegrees;
 	private bool mv_closingLid = false;
 	private bool mv_lidMovedFully = false;
 
@@ -112,8 +113,9 @@ public class InteractiveCage : UsableObject, ISaveDataContainer
 			}
 			else if ( m_clock.time >= mv_lidRotationDoneTime )
 			{
-				// Once the done time passes the lid stops, even if the last frame's step was cut
-				// short, so the final angle can differ slightly from the configured degrees.
+				// Once the done time passes the lid makes up any shortfall and stops at the
+				// configured degrees.
+				RotateCageDoor(false);
 				FinishOpeningLid();
 			}
 		}
@@ -175,8 +177,12 @@ public class InteractiveCage : UsableObject, ISaveDataContainer
 		if (m_lidObject != null)
 		{
 			// Per-frame step is the share of the total time that passed times the total angle,
-			// e.g. 90 degrees over 1 second at 0.02 s per frame turns 1.8 degrees.
+			// e.g. 90 degrees over 1 second at 0.02 s per frame turns 1.8 degrees; no step goes past
+			// the total, and the step at the done time makes up what is left.
 			float amountToRotate = (m_clock.deltaTime/m_lidRotationTime) * m_lidRotationDegrees;
+			if ( m_clock.time >= mv_lidRotationDoneTime || System.Math.Abs(mv_lidRotatedDegrees + amountToRotate) > System.Math.Abs(m_lidRotationDegrees) )
+				amountToRotate = m_lidRotationDegrees - mv_lidRotatedDegrees;
+			mv_lidRotatedDegrees += amountToRotate;
 
 			// Used when restoring a save: the whole angle is applied in one step.
 			if ( rotateToEnd )
@@ -268,6 +274,7 @@ public class InteractiveCage : UsableObject, ISaveDataContainer
 
 			mv_closingLid = !doOpen;
 			mv_lidRotated = false;
+			mv_lidRotatedDegrees = 0;
 
 			// With a delay the first step is left to Update once the start time is reached, and
 			// the pre-open sound fills the wait.

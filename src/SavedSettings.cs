@@ -170,9 +170,8 @@ public class SavedSettings : MonoBehaviour
 		// Set the default settings.
 		m_tutorialTextOn = m_defaultTutorialTextOn;
 		m_musicOn = m_defaultMusicOn;
-		// The volume goes straight to the music manager; m_musicVolume itself is not reset here,
-		// yet SetPrefValues saves m_musicVolume.
-		m_musicManager.SetMasterVolume(m_defaultMusicVolume);
+		m_musicVolume = m_defaultMusicVolume;
+		m_musicManager.SetMasterVolume(m_musicVolume);
 		m_subtitlesOn = m_defaultSubtitlesOn;
 		m_doAutoZoom = m_defaultAutoZoomOn;
 		m_orientToMouseMovementOn = m_defaultMouseMovementOn;
@@ -365,7 +364,8 @@ public class SavedSettings : MonoBehaviour
 			// Boolean's are saved as INT's. 1 == true, 0 == false.
 			m_tutorialTextOn = (PPPlayerPrefs.singleton.GetInt(m_tutorialTextOnString, 0) == 1);
 			m_musicOn = (PPPlayerPrefs.singleton.GetInt(m_musicOnString, 0) == 1);
-			m_musicManager.SetMasterVolume(PPPlayerPrefs.singleton.GetFloat(m_musicVolumeString, 0.0f));
+			m_musicVolume = PPPlayerPrefs.singleton.GetFloat(m_musicVolumeString, 0.0f);
+			m_musicManager.SetMasterVolume(m_musicVolume);
 		}
 
 		if(savedSettingsVersion >= 3)
@@ -431,8 +431,11 @@ public class SavedSettings : MonoBehaviour
 			m_doAutoZoom = (PPPlayerPrefs.singleton.GetInt(m_autoZoomOnString, 0) == 1);
 		}
 
-		// No block reads version 13, and m_mouseMovementOnString is written but never read here,
-		// so m_orientToMouseMovementOn is only restored from defaults or the override at the end.
+		if(savedSettingsVersion >= 13)
+		{
+			m_orientToMouseMovementOn = (PPPlayerPrefs.singleton.GetInt(m_mouseMovementOnString, 0) == 1);
+		}
+
 		if(savedSettingsVersion >= 14)
 		{
 			m_orientToMouseMovementTankOn = (PPPlayerPrefs.singleton.GetInt(m_mouseMovementTankOnString, 0) == 1);

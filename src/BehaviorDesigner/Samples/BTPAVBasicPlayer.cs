@@ -322,7 +322,7 @@ namespace BehaviorDesigner.Samples
 				if(CurrentVoice() >= mv_myDialogLinesInPlayOrder.Count)
 				{
 					//if we want to stop talking once we reached the end of our dialog - inform we just played all our dialog
-					if(m_endWhenAllDialogPlayed | m_changeConvStateWhenAllDialogPlayed)
+					if(m_endWhenAllDialogPlayed)
 					{
 						// The index stays past the end here, so the exit checks below will see
 						// this flag when the line is next due.
@@ -330,6 +330,10 @@ namespace BehaviorDesigner.Samples
 					}
 					else
 					{
+						if(m_changeConvStateWhenAllDialogPlayed)
+						{
+							m_voiceManager.ChangeConversationState(eConversationState.Spoke);
+						}
 						//if we aren't supposed to play in order, reshuffle our dialog list once we've played all lines
 						if(m_playDialogInOrder == false)
 						{
@@ -412,8 +416,9 @@ namespace BehaviorDesigner.Samples
 						}
 					}
 
-					// CurrentVoice must be inside the list range here. After the list wraps, the
-					// exit flag stops the task before this point.
+					// CurrentVoice must be inside the list range here. Past the last line, the index
+					// goes back to the start, or with m_endWhenAllDialogPlayed the exit flag stops
+					// the task before this point.
 					PlayVoice(	mv_myDialogLinesInPlayOrder[CurrentVoice()], 
 									timeToWaitTillNextDialog,
 									null);

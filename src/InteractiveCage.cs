@@ -144,8 +144,9 @@ public class InteractiveCage : UsableObject, ISaveDataContainer
 		// moving.
 		Physics.IgnoreCollision(m_playerMovement.GetComponent<Collider>(), m_lidObject.GetComponent<Collider>(), false);
 
-		// Only an opening lid releases its captive; closing keeps the body or guard inside.
-		if ( mv_cageOpen && mv_currentCapturedAI != null )
+		// Only an opening lid releases its captive; closing keeps the body or guard inside, and so
+		// does the open that a stash starts with its close pending.
+		if ( mv_cageOpen && mv_currentCapturedAI != null && mv_laterTimeToCloseCage == -1 )
 		{
 			// Freeing achievements count only a conscious, living captive, though an unconscious
 			// or dead one is still released.

@@ -86,16 +86,26 @@ public class BehaviorTaskTests
 	[InlineData(ePreacherMorality.Light, ePreacherMorality.Light, "Core L Il Rl")]
 	[InlineData(ePreacherMorality.Dark, ePreacherMorality.Dark, "Core D Id Rd")]
 	[InlineData(ePreacherMorality.Light, ePreacherMorality.Dark, "Core M IlRd Il Rd")]
-	public void MoralitiesPickTheirLines(ePreacherMorality isaac, ePreacherMorality rebecca, string lines)
+	[InlineData(ePreacherMorality.Dark, ePreacherMorality.Light, "IdRl", true)]
+	public void MoralitiesPickTheirLines(ePreacherMorality isaac, ePreacherMorality rebecca, string lines, bool pairedOnly = false)
 	{
-		using LogCapture cap = new();
-		new Level(l =>
+		BTPAVBasicPlayer t = Moral();
+		if (pairedOnly)
 		{
-			l.m_paTree.m_task = Moral();
+			t = PA();
+			t.m_isaacDarkRebeccaLightDialog = C("IdRl");
+			t.m_endWhenAllDialogPlayed = true;
+		}
+		using LogCapture cap = new();
+		Level level = new Level(l =>
+		{
+			l.m_paTree.m_task = t;
 			l.m_moralitySystem.mv_moralityIsaac = isaac;
 			l.m_moralitySystem.mv_moralityRebecca = rebecca;
-		}).Play(9.5f);
+		});
+		level.Play(11.5f);
 		Assert.Equal(lines, Plays(cap, "Siren0"));
+		Assert.Equal(TaskStatus.Success, level.m_paTree.ExecutionStatus);
 	}
 
 	[Fact]

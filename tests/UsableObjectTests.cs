@@ -100,14 +100,23 @@ public class UsableObjectTests
 		Assert.Equal("CageBreakOut RetrieveBody none none", Uses(l.m_cage));
 		l.m_cage.UseObjectSecondary();
 		l.Play(1.6f);
-		l.m_cage.UseObject();
-		l.Play(1.1f);
-		l.m_cage.UseObjectSecondary();
-		Assert.True(npc.mv_captured);
-		l.Play(1.6f);
-		Assert.False(npc.mv_captured);
-		l.Play(1.2f);
-		Assert.Equal(1, l.m_cageLid.transform.up.y, 4);
+		BTEnemyCore guard = l.m_enemyPrefab.GetComponent<BTEnemyCore>();
+		guard.mv_unconscious = true;
+		foreach (BTEnemyCore body in new BTEnemyCore[] { npc, guard })
+		{
+			l.m_cage.UseObject();
+			l.Play(1.1f);
+			l.m_playerMovement.PickupBody(body);
+			Assert.True(l.m_cage.UseObjectSecondary());
+			l.Play(3.0f);
+			Assert.Equal(1, l.m_cageLid.transform.up.y, 4);
+			Assert.True(body.mv_captured);
+			Assert.Equal("CageBreakOut RetrieveBody none none", Uses(l.m_cage));
+			Assert.True(l.m_cage.UseObjectSecondary());
+			Assert.Same(body, l.m_playerMovement.RemoveCarriedBody());
+			l.Play(1.6f);
+		}
+		Assert.Equal(0, l.m_cageLid.transform.up.y, 4);
 	}
 
 	[Fact]

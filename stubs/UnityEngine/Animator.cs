@@ -65,7 +65,7 @@ namespace UnityEngine
 
 		public bool IsParameterControlledByCurve(string name)
 		{
-			return mv_parameters.Find(parameter => parameter.name == name).mv_controlledByCurve;
+			return mv_parameters.Exists(parameter => parameter.name == name && parameter.mv_controlledByCurve);
 		}
 
 		public int GetInteger(string name) { return (int)mv_values[name]; }

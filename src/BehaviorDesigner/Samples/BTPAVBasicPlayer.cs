@@ -261,12 +261,14 @@ namespace BehaviorDesigner.Samples
 		bool HaveAnyDialogToPlay()
 		{
 			// This reads Length on each array, so every array listed here must be assigned even
-			// when it is empty. The paired Isaac/Rebecca arrays are not checked.
+			// when it is empty.
 			return ( (mv_myDialogLinesInPlayOrder.Count > 0) || 
 					m_coreDialog.Length > 0 ||
 					m_lightMoralityDialog.Length > 0 ||
 					m_darkMoralityDialog.Length > 0 || 
 					m_mixedMoralityDialog.Length > 0 || 
+					m_isaacDarkRebeccaLightDialog.Length > 0 || 
+					m_isaacLightRebeccaDarkDialog.Length > 0 || 
 					m_isaacLightMoralityDialog.Length > 0 || 
 					m_isaacDarkMoralityDialog.Length > 0 || 
 					m_rebeccaLightMoralityDialog.Length  > 0 || 

@@ -10,6 +10,8 @@ public class AnimatorData
 	public List<AnimatorParameter> m_parameters;
 	public List<AnimatorStateInfoData> m_AnimatorStateInfoData;
 
+	public AnimatorData(){}
+
 	public AnimatorData(Animator animator)
 	{
 		m_AnimatorStateInfoData = new List<AnimatorStateInfoData>();
@@ -84,6 +86,8 @@ public class AnimatorStateInfoData
 	public int m_fullPathHash;
 	public float m_normalizedTime;
 
+	public AnimatorStateInfoData(){}
+
 	/// <summary>
 	/// Only the path hash and time are kept; the other arguments are ignored.
 	/// </summary>
@@ -97,8 +101,13 @@ public class AnimatorStateInfoData
 	{
 		m_fullPathHash = info.fullPathHash;
 		// Only the fraction within the current loop is kept; for example, a normalized time of
-		// 2.25 is stored as 0.25.
+		// 2.25 is stored as 0.25. A whole time past the start, such as a finished clip at 1, is
+		// stored as 1 so the state is still replayed.
 		m_normalizedTime = info.normalizedTime % 1.0f;
+		if (m_normalizedTime == 0.0f && info.normalizedTime > 0.0f)
+		{
+			m_normalizedTime = 1.0f;
+		}
 	}
 }
 
@@ -108,10 +117,11 @@ public class AnimatorParameter
 	public AnimatorControllerParameterType m_type;
 	public string m_paramName;
 	/// <summary>
-	/// This field is private and an object, so Unity serialization does not store it; the value
-	/// survives only while this instance is held in memory.
+	/// Public so the save's XML keeps it; it holds an int, float or bool.
 	/// </summary>
-	private object m_data;
+	public object m_data;
+
+	public AnimatorParameter(){}
 
 	public AnimatorParameter(Animator anim, string paramName, AnimatorControllerParameterType type)
 	{

@@ -125,6 +125,11 @@ public class BehaviorTaskTests
 		Assert.Equal(TaskStatus.Success, level.m_npcTree.ExecutionStatus);
 		Assert.Equal("Scooter_LetMeOut", Plays(cap, "Scooter"));
 		Assert.Equal(eConversationState.Spoke, level.m_npcVoiceManager.mv_conversationState);
+		BTPAVBasicPlayer task = (BTPAVBasicPlayer)level.m_npcTree.m_task;
+		task.OnStart();
+		level.Play(0.1f);
+		Assert.Equal(TaskStatus.Running, task.OnUpdate());
+		Assert.Equal("Scooter_LetMeOut Scooter_LetMeOut", Plays(cap, "Scooter"));
 	}
 
 	[Fact]

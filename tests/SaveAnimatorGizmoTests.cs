@@ -77,7 +77,8 @@ public class SaveAnimatorGizmoTests
 	public void AnimatorDataRestoresLayerStatesAndParameters()
 	{
 		Level level = new Level();
-		AnimatorData data = new AnimatorData(MakeAnimator(level.m_npc, 10, 2.25f, 3, false));
+		string saved = Serializer.singleton.GetSerializedData<string>(new AnimatorData(MakeAnimator(level.m_npc, 10, 2.25f, 3, false)));
+		AnimatorData data = Serializer.singleton.GetDeserializedData<AnimatorData, string>(saved);
 		Animator animator = MakeAnimator(level.m_player, 20, 2.5f, 0, true);
 		data.CreateAnimator(ref animator);
 		Assert.Equal(10, animator.GetCurrentAnimatorStateInfo(0).fullPathHash);

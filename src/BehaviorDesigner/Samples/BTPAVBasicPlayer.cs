@@ -134,6 +134,12 @@ namespace BehaviorDesigner.Samples
 		{
 			GameObject gameController = GameObject.FindGameObjectWithTag ("GameController");
 			m_debugCheats = gameController.GetComponent<DebugCheats>();
+
+			// A restart by the tree begins a new run: no exit pending, the lines from the start,
+			// and a goodbye clip again when stopped from outside.
+			mv_allDialogPlayedWeShouldExit = false;
+			mv_localCurrentVoice = -1;
+			m_playConcludingDialog = true;
 		
 			if(m_playerLifetime != -1)
 			{

@@ -42,7 +42,7 @@ public class PersonalRadio : UsableObject
 	{
 		if (m_soundObject != null)
 		{
-			GameObject temp_soundEmitter = Instantiate( m_soundObject, this.transform.position, this.transform.rotation );
+			Instantiate( m_soundObject, this.transform.position, this.transform.rotation );
 		}
 
 		// Using the radio while it already plays restarts the timer and picks a new start point.

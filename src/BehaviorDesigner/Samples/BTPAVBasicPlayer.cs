@@ -124,7 +124,7 @@ namespace BehaviorDesigner.Samples
 			else
 			{
 				// add to list
-				mv_myDialogLinesInPlayOrder = new List<AudioClip>();;
+				mv_myDialogLinesInPlayOrder = new List<AudioClip>();
 			}
 			m_playConcludingDialog = true;
 

@@ -197,9 +197,9 @@ public class SavedSettings : MonoBehaviour
 	public void DefaultPlayerSavedData()
 	{
 		m_lastPlayedScenario = eNarrativeScenario.Count;
-		// The sizes 4, 6 and 5 used here are repeated in InitTutorialTextReminders; they must stay
+		// The sizes 6 and 5 used here are repeated in InitTutorialTextReminders; they must stay
 		// in step or that method will index out of range.
-		m_scenarioFinished = new bool[4];
+		m_scenarioFinished = new bool[(int)eNarrativeScenario.Count];
 
 		for(int i = 0; i < m_scenarioFinished.Length; ++i)
 		{
@@ -249,21 +249,21 @@ public class SavedSettings : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns true if at least one ending chapter title is set, despite the local name.
+	/// Returns true if at least one ending chapter title is set.
 	/// </summary>
 	public bool AnyEndingAchieved()
 	{
-		bool hasEachEnding = false;
+		bool hasAnyEnding = false;
 
 		for(int i = 0; i < m_endingChapterTitleAchieved.Length; ++i)
 		{
 			if(m_endingChapterTitleAchieved[i])
 			{
-				hasEachEnding = true;
+				hasAnyEnding = true;
 			}
 		}
 
-		return(hasEachEnding);
+		return(hasAnyEnding);
 	}
 
 	/// <summary>
@@ -372,7 +372,7 @@ public class SavedSettings : MonoBehaviour
 		{
 			m_lastPlayedScenario = (eNarrativeScenario)PPPlayerPrefs.singleton.GetInt(m_lastPlayedScenarioString, 0);
 			// GetArray replaces the array built in DefaultPlayerSavedData, so its length is
-			// whatever was saved, not the 4 allocated there.
+			// whatever was saved, not the scenario count allocated there.
 			m_scenarioFinished = PPPlayerPrefs.singleton.GetArray<bool>(m_scenarioFinishedString);
 		}
 
